@@ -41,6 +41,7 @@ public class ChromedTitleBarTests {
 	private static Button Part(ChromedTitleBar titleBar, string name)
 		=> titleBar.GetVisualDescendants().OfType<Button>().Single(x => x.Name == name);
 
+	/// <summary>The bar sets the window's client-area hints, unless CanConfigureWindowClientArea is false.</summary>
 	[AvaloniaFact]
 	public void ConfiguresWindowClientAreaUnlessDisabled() {
 		var window = new Window { ExtendClientAreaChromeHints = ExtendClientAreaChromeHints.NoChrome, ExtendClientAreaToDecorationsHint = true, ExtendClientAreaTitleBarHeightHint = 40 };
@@ -58,6 +59,7 @@ public class ChromedTitleBarTests {
 		Assert.Equal(40, ownWindow.ExtendClientAreaTitleBarHeightHint);
 	}
 
+	/// <summary>Each caption button's template part acts on the window.</summary>
 	[AvaloniaFact]
 	public void CaptionButtonsActOnTheWindow() {
 		var titleBar = new ChromedTitleBar { IsFullScreenButtonAllowed = true };
@@ -87,6 +89,7 @@ public class ChromedTitleBarTests {
 		Assert.True(closed);
 	}
 
+	/// <summary>Off Windows, full system decorations allow no caption button, others allow them, and a disallowed button is hidden.</summary>
 	[AvaloniaFact]
 	public void FullSystemDecorationsAllowNoButtonsAndOthersAllowThem() {
 		var decorated = new ChromedTitleBar();
@@ -103,6 +106,7 @@ public class ChromedTitleBarTests {
 		Assert.True(Part(titleBar, "PART_CloseButton").IsVisible);
 	}
 
+	/// <summary>CanResize turns maximize, minimize and full screen off and on, and enables the close button.</summary>
 	[AvaloniaFact]
 	public void CanResizeGovernsResizingButtonsAndEnablesClose() {
 		var titleBar = new ChromedTitleBar { IsFullScreenButtonAllowed = true };
@@ -119,6 +123,7 @@ public class ChromedTitleBarTests {
 		Assert.True(Part(titleBar, "PART_CloseButton").IsEnabled);
 	}
 
+	/// <summary>The state pseudo classes follow the window state; full screen keeps the class it had.</summary>
 	[AvaloniaFact]
 	public void PseudoClassesFollowTheWindow() {
 		var titleBar = new ChromedTitleBar();
@@ -134,6 +139,7 @@ public class ChromedTitleBarTests {
 		Assert.Equal(new[] { ":minimized" }, States());
 	}
 
+	/// <summary>The :active pseudo class and ThemeProperties.IsActive follow the window's activation.</summary>
 	[AvaloniaFact]
 	public void ActiveStateFollowsTheWindow() {
 		var titleBar = new ChromedTitleBar();
@@ -149,6 +155,7 @@ public class ChromedTitleBarTests {
 		Assert.False(titleBar.GetValue(ThemeProperties.IsActiveProperty));
 	}
 
+	/// <summary>Left and right content are shown in the bar, as its logical children, or through their templates.</summary>
 	[AvaloniaFact]
 	public void LeftAndRightContentAreShownAsLogicalChildren() {
 		var left = new TextBlock { Text = "Left" };
@@ -167,6 +174,7 @@ public class ChromedTitleBarTests {
 		Assert.Equal("right", titleBar.GetVisualDescendants().OfType<TextBlock>().Single(x => x.Name == "Templated").Text);
 	}
 
+	/// <summary>A bar taken out of its window has no caption buttons and no longer follows the window.</summary>
 	[AvaloniaFact]
 	public void DetachedTitleBarLetsTheWindowGo() {
 		var titleBar = new ChromedTitleBar();
