@@ -217,9 +217,9 @@ public class ChromedTitleBar : ContentControl {
 		this.CoerceValue(IsMaximizeButtonAllowedProperty);
 		this.CoerceValue(IsMinimizeButtonAllowedProperty);
 
-		// Enable the close button only when the window can be resized
+		// Enable the close button, whether or not the window can be resized
 		if (this.buttonClose != null)
-			this.buttonClose.IsEnabled = this.Window?.CanResize ?? true;
+			this.buttonClose.IsEnabled = true;
 
 		// Update if any caption buttons are allowed
 		this.HasCaptionButtons = this.IsCloseButtonAllowed || this.IsFullScreenButtonAllowed || this.IsMaximizeButtonAllowed || this.IsMinimizeButtonAllowed;
@@ -234,21 +234,28 @@ public class ChromedTitleBar : ContentControl {
 
 		var state = this.Window.WindowState;
 
-		// FullScreen has no case here, so entering full screen leaves the previous state class in
-		// place.
 		switch (state) {
+			case WindowState.FullScreen:
+				this.PseudoClasses.Add(":fullscreen");
+				this.PseudoClasses.Remove(":maximized");
+				this.PseudoClasses.Remove(":minimized");
+				this.PseudoClasses.Remove(":normal");
+				break;
 			case WindowState.Maximized:
 				this.PseudoClasses.Add(":maximized");
+				this.PseudoClasses.Remove(":fullscreen");
 				this.PseudoClasses.Remove(":minimized");
 				this.PseudoClasses.Remove(":normal");
 				break;
 			case WindowState.Minimized:
 				this.PseudoClasses.Add(":minimized");
+				this.PseudoClasses.Remove(":fullscreen");
 				this.PseudoClasses.Remove(":maximized");
 				this.PseudoClasses.Remove(":normal");
 				break;
 			case WindowState.Normal:
 				this.PseudoClasses.Add(":normal");
+				this.PseudoClasses.Remove(":fullscreen");
 				this.PseudoClasses.Remove(":maximized");
 				this.PseudoClasses.Remove(":minimized");
 				break;
@@ -480,11 +487,11 @@ public class ChromedTitleBar : ContentControl {
 		buttonMinimize.Click += (s, e) => this.OnMinimize();
 		buttonFullScreen.Click += (s, e) => this.OnToggleFullScreen();
 
-		// Only the close button is kept, because UpdateCaptionButtons toggles its IsEnabled later.
+		// Only the close button is kept, because UpdateCaptionButtons sets its IsEnabled later.
 		this.buttonClose = buttonClose;
 
-		// The coercion runs again after the template is applied, so the close button's enabled
-		// state reflects the current window.
+		// The coercion runs again after the template is applied, so the close button is enabled
+		// and the caption buttons reflect the current window.
 		this.UpdateCaptionButtons();
 	}
 

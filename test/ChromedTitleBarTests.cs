@@ -106,9 +106,9 @@ public class ChromedTitleBarTests {
 		Assert.True(Part(titleBar, "PART_CloseButton").IsVisible);
 	}
 
-	/// <summary>CanResize turns maximize, minimize and full screen off and on, and enables the close button.</summary>
+	/// <summary>CanResize turns maximize, minimize and full screen off and on, and the close button stays enabled.</summary>
 	[AvaloniaFact]
-	public void CanResizeGovernsResizingButtonsAndEnablesClose() {
+	public void CanResizeGovernsResizingButtonsButNotClose() {
 		var titleBar = new ChromedTitleBar { IsFullScreenButtonAllowed = true };
 		var window = Show(titleBar);
 
@@ -116,19 +116,19 @@ public class ChromedTitleBarTests {
 		Assert.False(titleBar.IsMaximizeButtonAllowed || titleBar.IsMinimizeButtonAllowed || titleBar.IsFullScreenButtonAllowed);
 		Assert.False(Part(titleBar, "PART_MaximizeButton").IsVisible);
 		Assert.True(titleBar.IsCloseButtonAllowed);
-		Assert.False(Part(titleBar, "PART_CloseButton").IsEnabled);
+		Assert.True(Part(titleBar, "PART_CloseButton").IsEnabled);
 
 		window.CanResize = true;
 		Assert.True(titleBar.IsMaximizeButtonAllowed && titleBar.IsMinimizeButtonAllowed && titleBar.IsFullScreenButtonAllowed);
 		Assert.True(Part(titleBar, "PART_CloseButton").IsEnabled);
 	}
 
-	/// <summary>The state pseudo classes follow the window state; full screen keeps the class it had.</summary>
+	/// <summary>The state pseudo classes follow the window state, one at a time.</summary>
 	[AvaloniaFact]
 	public void PseudoClassesFollowTheWindow() {
 		var titleBar = new ChromedTitleBar();
 		var window = Show(titleBar);
-		string[] States() => new[] { ":normal", ":maximized", ":minimized" }.Where(titleBar.Classes.Contains).ToArray();
+		string[] States() => new[] { ":normal", ":maximized", ":minimized", ":fullscreen" }.Where(titleBar.Classes.Contains).ToArray();
 		Assert.Equal(new[] { ":normal" }, States());
 
 		window.WindowState = WindowState.Maximized;
@@ -136,7 +136,9 @@ public class ChromedTitleBarTests {
 		window.WindowState = WindowState.Minimized;
 		Assert.Equal(new[] { ":minimized" }, States());
 		window.WindowState = WindowState.FullScreen;
-		Assert.Equal(new[] { ":minimized" }, States());
+		Assert.Equal(new[] { ":fullscreen" }, States());
+		window.WindowState = WindowState.Normal;
+		Assert.Equal(new[] { ":normal" }, States());
 	}
 
 	/// <summary>The :active pseudo class and ThemeProperties.IsActive follow the window's activation.</summary>
