@@ -597,7 +597,7 @@ public class ChromedTitleBar : ContentControl {
 		if (this.Window == null)
 			return;
 
-		this.window.WindowState = this.Window.WindowState == WindowState.Maximized ? WindowState.Normal : WindowState.Maximized;
+		this.Window.WindowState = this.Window.WindowState == WindowState.Maximized ? WindowState.Normal : WindowState.Maximized;
 	}
 
 	/// <summary>
