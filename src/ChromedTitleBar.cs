@@ -232,9 +232,7 @@ public class ChromedTitleBar : ContentControl {
 		if (this.Window == null)
 			return;
 
-		var state = this.Window.WindowState;
-
-		switch (state) {
+		switch (this.Window.WindowState) {
 			case WindowState.FullScreen:
 				this.PseudoClasses.Add(":fullscreen");
 				this.PseudoClasses.Remove(":maximized");
@@ -553,16 +551,14 @@ public class ChromedTitleBar : ContentControl {
 		if (e.Handled)
 			return;
 
-		var point = e.GetCurrentPoint(this);
 		// Only the left button starts a drag. A right press is left free for context menus.
-		if (!point.Properties.IsLeftButtonPressed)
+		if (!e.GetCurrentPoint(this).Properties.IsLeftButtonPressed)
 			return;
 
 		// A press inside a MenuItem, including the item itself, must open the menu rather than
 		// start a window drag.
 		if (e.Source is Visual source) {
-			var menuItem = source.FindAncestorOfType<MenuItem>(true);
-			if (menuItem != null)
+			if (source.FindAncestorOfType<MenuItem>(true) != null)
 				return;
 		}
 
